@@ -3,22 +3,17 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Immutable;
 using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine;
 
-public class HeaderAttribute : Attribute
-{
-    public HeaderAttribute(string header) { }
-}
+public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 
 public class SerializeField : Attribute { }
 
-public class RequireComponent : Attribute
-{
-    public RequireComponent(Type type) { }
-}
+public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 
 public enum KeyCode { Space, Escape, UpArrow, DownArrow, RightArrow, LeftArrow, F1, F2, F5, F9, F10, F11, F12 }
 
@@ -40,7 +35,6 @@ public struct Vector3
     public static Vector3 operator -(Vector3 a, Vector3 b) => a + -b;
     public static Vector3 operator -(Vector3 a) => a * -1;
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-    public static Vector3 operator /(Vector3 a, float d) => a * (1 / d);
     public override string ToString() => $"({x:F1}, {y:F1}, {z:F1})";
 }
 
@@ -58,25 +52,19 @@ public static class Mathf
 
 public static class Random
 {
-    static readonly System.Random random = new System.Random();
+    static readonly System.Random random = new();
     public static int Range(int min, int max) => random.Next(min, max);
 }
 
-public static class Time
-{
-    public static float deltaTime { get; internal set; }
-}
+public static class Time { public static float deltaTime { get; internal set; } }
 
-public static class Debug
-{
-    public static void Log(object message) => Console.WriteLine(message);
-}
+public static class Debug { public static void Log(object message) => Console.WriteLine(message); }
 
 public static class Input
 {
     // the keys that the host holds down for the coming frames
-    public static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
-    static HashSet<KeyCode> now = new HashSet<KeyCode>(), before = now;
+    public static readonly HashSet<KeyCode> keys = new();
+    static HashSet<KeyCode> now = new(), before = now;
 
     internal static void NextFrame()
     {
@@ -95,7 +83,7 @@ public class GameObject
     public string tag = "Untagged";
     public bool activeSelf { get; private set; } = true;
     public Transform transform { get; }
-    internal readonly List<Component> components = new List<Component>();
+    internal readonly List<Component> components = new();
 
     public GameObject(string name)
     {
@@ -124,16 +112,15 @@ public class GameObject
     // this object and all below it, inactive ones too
     internal List<GameObject> Tree(List<GameObject> tree = null)
     {
-        (tree ??= new List<GameObject>()).Add(this);
+        (tree ??= new()).Add(this);
         transform.children.ForEach(c => c.gameObject.Tree(tree));
         return tree;
     }
 
     internal GameObject Copy()
     {
-        GameObject copy = new GameObject(name) { tag = tag, activeSelf = activeSelf };
+        GameObject copy = new(name) { tag = tag, activeSelf = activeSelf };
         copy.transform.localPosition = transform.localPosition;
-        copy.transform.yaw = transform.yaw;
         copy.components.AddRange(components.Skip(1).Select(c => c.CopyTo(copy)));
         foreach (Transform child in transform)
         {
@@ -149,13 +136,13 @@ public class Component
     public Transform transform => gameObject.transform;
     public T GetComponent<T>() => gameObject.GetComponent<T>();
 
-    // on active objects only, as the engine does
+    // active objects only
     public T[] GetComponentsInChildren<T>() =>
         gameObject.Tree().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
 
     public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 
-    internal virtual Component CopyTo(GameObject owner)
+    internal Component CopyTo(GameObject owner)
     {
         Component copy = (Component)MemberwiseClone();
         copy.gameObject = owner;
@@ -167,10 +154,10 @@ public class Component
         GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, args);
 }
 
-// Only turns about the up axis, the only ones the scripts make; children don't turn with their parent.
+// Turns about the up axis only; children don't turn with their parent.
 public class Transform : Component
 {
-    internal readonly List<Transform> children = new List<Transform>();
+    internal readonly List<Transform> children = new();
     public Vector3 localPosition;
     internal float yaw;
     public Transform parent { get; private set; }
@@ -219,15 +206,9 @@ public class Transform : Component
     public void Rotate(Vector3 eulers) => yaw += eulers.y;
 }
 
-public class RectTransform : Component
-{
-    public Vector2 offsetMin, offsetMax;
-}
+public class RectTransform : Component { public Vector2 offsetMin, offsetMax; }
 
-public class Behaviour : Component
-{
-    public bool enabled = true;
-}
+public class Behaviour : Component { public bool enabled = true; }
 
 public class MonoBehaviour : Behaviour
 {
@@ -249,29 +230,17 @@ public class Camera : Behaviour { }
 
 public class AudioListener : Behaviour { }
 
-public class Material
-{
-    public Color color;
-}
+public class Material { public Color color; }
 
-public class Renderer : Component
-{
-    public Material material = new Material();
-}
+public class Renderer : Component { public Material material = new(); }
 
 public class Animator : Behaviour
 {
-    Dictionary<string, int> integers = new Dictionary<string, int>();
+    // immutable, so that a copy keeps its own
+    ImmutableDictionary<string, int> integers = ImmutableDictionary<string, int>.Empty;
 
-    public void SetInteger(string name, int value) => integers[name] = value;
+    public void SetInteger(string name, int value) => integers = integers.SetItem(name, value);
     public int GetInteger(string name) => integers.GetValueOrDefault(name);
-
-    internal override Component CopyTo(GameObject owner)
-    {
-        Animator copy = (Animator)base.CopyTo(owner);
-        copy.integers = new Dictionary<string, int>(integers);
-        return copy;
-    }
 }
 
 public class Collider : Component { }
@@ -283,7 +252,7 @@ public class CharacterController : Collider
 
     internal void Measure()
     {
-        velocity = (transform.position - (last ?? transform.position)) / Time.deltaTime;
+        velocity = (transform.position - (last ?? transform.position)) * (1 / Time.deltaTime);
         last = transform.position;
     }
 }
@@ -291,10 +260,10 @@ public class CharacterController : Collider
 // The host's side of the engine: the scene's root objects, and one frame of the engine's work.
 public static class Engine
 {
-    public static readonly List<Transform> roots = new List<Transform>();
-    internal static readonly List<IEnumerator> coroutines = new List<IEnumerator>();
-    static readonly HashSet<Component> started = new HashSet<Component>();
-    static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+    public static readonly List<Transform> roots = new();
+    internal static readonly List<IEnumerator> coroutines = new();
+    static readonly HashSet<Component> started = new();
+    static readonly HashSet<(Collider, Collider)> touching = new();
 
     public static void Reset()
     {
@@ -302,7 +271,6 @@ public static class Engine
         coroutines.Clear();
         started.Clear();
         touching.Clear();
-        Input.keys.Clear();
         Input.NextFrame();
     }
 
