@@ -23,7 +23,7 @@ public class CitizenSpawner : MonoBehaviour {
 
         for (int i=0; i<waypoints.Length; i++)
         {
-            for(int j=0; j<= spawnFactor; j++)
+            for(int j=0; j< spawnFactor; j++)
             {
                 GameObject instance = Instantiate(prefabCittadino) as GameObject;
                 instance.transform.position = waypoints[i].transform.position;

@@ -26,7 +26,7 @@ public class JobsTest
     {
         foreach (GameObject waypoint in GameObject.FindGameObjectsWithTag("Waypoint"))
         {
-            Assert.Equal(Citizens().Length / 4, Citizens().Count(c => (c.transform.position - waypoint.transform.position).sqrMagnitude < 0.1f));
+            Assert.Equal(2, Citizens().Count(c => (c.transform.position - waypoint.transform.position).sqrMagnitude < 0.1f));
         }
     }
 
