@@ -305,9 +305,9 @@ public static class Engine
         List<Collider> colliders = Live<Collider>();
         for (int i = 0; i < colliders.Count; i++)
         {
-            foreach (Collider b in colliders.Skip(i + 1).Where(b => b.transform.root != colliders[i].transform.root))
+            Collider a = colliders[i];
+            foreach (Collider b in colliders.Skip(i + 1).Where(c => c.transform.root != a.transform.root))
             {
-                Collider a = colliders[i];
                 if ((a.transform.position - b.transform.position).sqrMagnitude > 1)
                 {
                     touching.Remove((a, b));
