@@ -93,7 +93,7 @@ public static class Host
         chat.chatPanel = Make("ChatPanel", chatObject, active: false);
         Set(chat, "input", chatInput = chat.chatPanel.AddComponent<InputField>());
         Set(chat, "chatArea", chatArea = chat.chatPanel.AddComponent<Text>());
-        chat.allowedCharacters = "a-z0-9";
+        chat.allowedCharacters = "a-z0-9 ";
         avatar = WithModels(Make("Avatar", player));
         avatar.gameObject.AddComponent<Collider>();
         avatar.gameObject.AddComponent<Player>();

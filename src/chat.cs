@@ -75,12 +75,12 @@ public class Chat : NetworkBehaviour
     public void PostChatMessage(string message)
     {
         Debug.Log("Ecco un messaggio");
+        if (message.Length == 0)
+            return;
+
         if(timer.canSendMessages)
         { 
         
-            if (message.Length == 0)
-                return;
-
             if (!MessageAllowed(message))
                 return;
 
@@ -109,7 +109,7 @@ public class Chat : NetworkBehaviour
 
     bool MessageAllowed(string msg)
     {
-        if (Regex.IsMatch(msg, "[" + allowedCharacters + "]", RegexOptions.IgnoreCase))
+        if (Regex.IsMatch(msg, "^[" + allowedCharacters + "]+$", RegexOptions.IgnoreCase))
             return true;
         else
             return false;

@@ -102,7 +102,7 @@ public class JobsTest
         Assert.True(Phone("/Chat/ChatObject/ChatPanel").activeSelf);
         string said = Host.Run("say hello");
         Assert.Contains("\\n> hello\\n", said);
-        Assert.Equal(said, Host.Run("say !!!"));
+        Assert.Equal(said, Host.Run("say hi!"));
         Assert.Equal(said, Host.Run("say "));
         Host.Run("wait 75");
         Assert.Contains("NO SIGNAL", Host.Run("say x"));
