@@ -109,7 +109,7 @@ public class Chat : NetworkBehaviour
 
     bool MessageAllowed(string msg)
     {
-        if (Regex.IsMatch(msg, "^[" + allowedCharacters + "]+$", RegexOptions.IgnoreCase))
+        if (Regex.IsMatch(msg, "^[" + allowedCharacters + "]+\\z", RegexOptions.IgnoreCase))
             return true;
         else
             return false;
