@@ -25,7 +25,7 @@ public class CitizenSpawner : MonoBehaviour {
         {
             for(int j=0; j< spawnFactor; j++)
             {
-                GameObject instance = Instantiate(prefabCittadino) as GameObject;
+                GameObject instance = Instantiate(prefabCittadino);
                 instance.transform.position = waypoints[i].transform.position;
                 instance.transform.SetParent(PeopleContainer.transform);
 
