@@ -1,4 +1,4 @@
-// A test a job through the example's scene and commands; one class, as the engine's state is shared.
+// Tests through the example's scene and commands; one class, as the engine's state is shared.
 using System;
 using System.IO;
 using System.Linq;
@@ -7,11 +7,11 @@ using UnityEngine.AI;
 using UnityEngine.Networking;
 using Xunit;
 
-public class JobsTest
+public class GameTest
 {
     readonly StringWriter log = new();
 
-    public JobsTest()
+    public GameTest()
     {
         Console.SetOut(log);
         Host.Build(8);
